@@ -2,6 +2,11 @@ using UnityEngine;
 
 public class BaseCollisionDetection : MonoBehaviour
 {
+    private void OnCollisionEnter(Collision c)
+    {
+        ObjectCollided(c);
+    }
+
     /// <summary>
     /// Only marbles trigger the fail sound, and nothing plays when the scene has no AudioToPlay.
     /// </summary>

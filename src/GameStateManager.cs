@@ -96,7 +96,7 @@ public class GameStateManager : MonoBehaviour
                 Ray ray = Camera.main.ScreenPointToRay(Input.touches[0].position);
                 RaycastHit hit;
                 int layerMask = 1 << 8;
-                if (Physics.Raycast(ray, out hit, layerMask) && hit.transform.tag == "Plane")
+                if (Physics.Raycast(ray, out hit, Mathf.Infinity, layerMask) && hit.transform.tag == "Plane")
                 {
                     // The first hit creates the play area under the session origin. Later taps
                     // only move it.

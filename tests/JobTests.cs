@@ -1,0 +1,194 @@
+using System;
+using System.IO;
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.XR.ARFoundation;
+using Xunit;
+using Object = UnityEngine.Object;
+using Random = UnityEngine.Random;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// One test a job of shared/JOBS.md, then the rules they rest on, driven through the example's
+// scenes and commands.
+public class JobTests
+{
+    static JobTests() => Scenes.Register();
+    readonly StringWriter output = new StringWriter();
+
+    void Load(int scene, int seed = 1)
+    {
+        PlayerPrefs.DeleteAll();
+        Random.InitState(seed);
+        Console.SetOut(output);
+        Engine.Load(scene);
+    }
+
+    static void Run(params string[] commands)
+    {
+        foreach (string c in commands) Program.Run(c);
+    }
+
+    string Said() => output.ToString();
+    int Count(string text) => Said().Split('\n').Count(l => l.Trim() == text);
+    static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
+    static GameObject Named(string name) => Object.FindObjectsOfType<Transform>().FirstOrDefault(t => t.gameObject.name == name)?.gameObject;
+    static void Throw(int y = 1400) => Run("touch Began 540 240", $"touch Moved 540 {y}", $"touch Ended 540 {y}");
+
+    // The game without AR, after its countdown, with the leader held still at the play area's centre.
+    void Play(int seed = 1)
+    {
+        Load(2, seed);
+        Run("wait 4.5");
+        Find<RandomTimeCircleSpawner>().PauseSpawner();
+        Find<LeaderBrain>().transform.position = Find<CircleSpawner>().transform.position;
+    }
+
+    [Fact]
+    public void MenuShowsBestsCreatingMissingKeysSwapsPanelsAndStartsBothGames()
+    {
+        Load(0);
+        PlayerPrefs.SetInt("HighScore", 7);
+        Run("wait 0.1");
+        Assert.Contains("[High Score] 7", Said());
+        Assert.Contains("[Best Streak] 0", Said());
+        Assert.True(PlayerPrefs.HasKey("Streak"));
+        var menu = Find<MainMenuNavigation>();
+        Run("press MainMenuNavigation.MainOptionsSwap");
+        Assert.False(menu.MainMenu.activeSelf);
+        Assert.True(menu.Options.activeSelf);
+        Run("press MainMenuNavigation.LoadWithAR");
+        Assert.Equal(1, Engine.scene);
+        Assert.NotNull(Find<ARSession>());
+        Load(0);
+        Run("press MainMenuNavigation.LoadNoAR");
+        Assert.Equal(2, Engine.scene);
+        Assert.Null(Find<ARSession>());
+    }
+
+    [Fact]
+    public void TitleMarblesSpawnTenEverySevenAndAHalfSecondsAndExpire()
+    {
+        Load(0);
+        Run("wait 0.1");
+        var first = Object.FindObjectsOfType<TitleMarbles>();
+        Assert.Equal(10, first.Length);
+        Assert.All(first, m => Assert.NotNull(m.GetComponent<Renderer>().material));
+        Assert.Equal(10, first.Select(m => m.transform.rotation.w).Distinct().Count());
+        Run("wait 7.5");
+        Assert.Equal(20, Object.FindObjectsOfType<TitleMarbles>().Length);
+        Run("wait 2.3");
+        Assert.All(first, m => Assert.True(m));
+        Run("wait 5.1");
+        Assert.All(first, m => Assert.False(m));
+    }
+
+    [Fact]
+    public void ArPlacementScansPlacesMovesAndPlays()
+    {
+        Load(1);
+        Run("wait 0.03");
+        Assert.Contains("[Text Box] Scan Surfaces", Said());
+        Run("wait 0.03", "touch Began 540 1900");
+        Assert.Contains("[Text Box] Tap to place play area", Said());
+        Assert.Null(Find<CircleSpawner>());
+        Run("touch Began 540 700");
+        var area = Find<CircleSpawner>().transform;
+        Assert.Same(Find<ARSessionOrigin>().transform, area.parent);
+        Assert.Contains("[Play Button] Play", Said());
+        float placed = area.position.z;
+        Run("touch Began 540 1100");
+        Assert.True(area.position.z > placed + 0.3f);
+        float moved = area.position.z;
+        Run("touch Began 540 1900");
+        Assert.Equal(moved, area.position.z);
+        Run("press GameStateManager.PlayButton");
+        Assert.Same(area, Named("Floor").transform.parent);
+        Assert.False(Find<ARPlaneManager>().enabled);
+        Assert.Empty(Object.FindObjectsOfType<ARPlane>());
+        Assert.Contains("[Text Box] 3", Said());
+    }
+
+    [Fact]
+    public void CountdownBeepsAndCountsThenStartsPlay()
+    {
+        Load(2);
+        Run("wait 0.03");
+        Assert.Contains("[Text Box] 3", Said());
+        Assert.Equal(1, Count("sound: Beep Low"));
+        Assert.False(Find<MarbleLauncher>().enabled);
+        Run("wait 1");
+        Assert.Contains("[Text Box] 2", Said());
+        Run("wait 1");
+        Assert.Contains("[Text Box] 1", Said());
+        Run("wait 1.1");
+        Assert.Contains("[Text Box] GO!", Said());
+        Assert.Equal(3, Count("sound: Beep Low"));
+        Assert.Equal(1, Count("sound: Beep High"));
+        Assert.Null(Find<Score>());
+        Run("wait 1");
+        Assert.True(Find<MarbleLauncher>().enabled);
+        Assert.NotNull(Find<LeaderBrain>());
+        Assert.NotNull(Find<Score>());
+        Assert.Contains("[Timer] 59.", Said());
+        Assert.Contains("sound: Music", Said());
+    }
+
+    [Fact]
+    public void ASwipeThrowsTheHeldMarbleThenReloadsANewOne()
+    {
+        Play();
+        Marble held = Find<Marble>();
+        Assert.Equal(1, held.ID);
+        Assert.False(held.GetComponent<Collider>().enabled);
+        Throw(1700);
+        Assert.Contains("sound: Throw", Said());
+        Assert.True(held.GetComponent<Collider>().enabled);
+        Assert.True(held.GetComponent<Rigidbody>().velocity.y > 1);
+        Assert.Null(held.transform.parent);
+        Run("wait 1.1");
+        Marble next = Object.FindObjectsOfType<Marble>().Last();
+        Assert.Equal(2, next.ID);
+        Assert.NotNull(next.GetComponent<Renderer>().material);
+        Run("wait 4");
+        Assert.False(held);
+    }
+
+    [Fact]
+    public void AHitScoresTalksAndSparklesABodyHitFailsOnceAndAFloorLandingFails()
+    {
+        Play();
+        var leader = Find<LeaderBrain>();
+        Marble first = Find<Marble>();
+        Throw(1450);
+        Run("wait 1");
+        Assert.Equal(1, Count("sound: Leader Success"));
+        Assert.False(first);
+        Assert.True(leader.speech.GetBool("Talking"));
+        Assert.Equal(1, leader.twitter.particleCount);
+        Assert.Contains("[Score] Score: 1", Said());
+        Run("wait 2");
+        Assert.False(leader.speech.GetBool("Talking"));
+
+        Throw(1250);
+        Run("wait 1");
+        Assert.Equal(1, Count("sound: Leader Fail"));
+        Assert.True(leader.speech.GetBool("Talking"));
+        // The body leaves the resting marble and comes back: no second fail.
+        leader.transform.position += new Vector3(0, 0, 0.05f);
+        Run("wait 0.03");
+        leader.transform.position -= new Vector3(0, 0, 0.05f);
+        Run("wait 0.1");
+        Assert.Equal(1, Count("sound: Leader Fail"));
+
+        Run("wait 2");
+        Throw(1000);
+        Run("wait 1");
+        Assert.Equal(2, Count("sound: Leader Fail"));
+        Assert.False(leader.speech.GetBool("Talking"));
+        Run("move 0 0.03 2.1");
+        Run("wait 0.1");
+        Assert.Equal(2, Count("sound: Leader Fail"));
+    }
+}
