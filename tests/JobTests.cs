@@ -21,6 +21,7 @@ public class JobTests
     {
         PlayerPrefs.DeleteAll();
         Random.InitState(seed);
+        output.GetStringBuilder().Clear();
         Console.SetOut(output);
         Engine.Load(scene);
     }
@@ -190,5 +191,213 @@ public class JobTests
         Run("move 0 0.03 2.1");
         Run("wait 0.1");
         Assert.Equal(2, Count("sound: Leader Fail"));
+    }
+
+    [Fact]
+    public void HitsInOrderBuildAStreakShownOnEvenStreaks()
+    {
+        Play();
+        Throw(1450);
+        Run("wait 1.5");
+        Throw(1450);
+        Run("wait 1");
+        Assert.Contains("[Score] Score: 3", Said());
+        Assert.Contains("[Streak] 2 Streak", Said());
+        var animator = Find<TextMeshProUGUI>().GetComponent<Animator>();
+        Assert.True(animator.enabled);
+        Run("wait 1");
+        Assert.False(animator.enabled);
+    }
+
+    [Fact]
+    public void ThePlayAreaIsSizedFromItsRadiusAndTheLeaderGlidesAndSpinsOnIt()
+    {
+        Load(2);
+        Run("wait 0.1");
+        Transform area = Find<CircleSpawner>().transform;
+        Assert.Equal(1.25f, Named("Play Area Floor").transform.localScale.x, 3);
+        Assert.Equal(10, Named("Boundary").transform.localScale.y);
+        Assert.Equal(5, Named("Boundary").transform.localPosition.y);
+        Run("wait 3.8");
+        Assert.Null(Find<LeaderBrain>());
+        Run("wait 0.3");
+        Transform leader = Find<LeaderBrain>().transform;
+        var seen = Enumerable.Range(0, 40).Select(_ =>
+        {
+            Run("wait 0.5");
+            Assert.True(Vector3.Distance(leader.position, area.position) <= 0.5f);
+            return (leader.position.x, leader.rotation.w);
+        }).ToList();
+        Assert.True(seen.Select(s => s.x).Distinct().Count() > 20);
+        Assert.True(seen.Select(s => s.w).Distinct().Count() > 20);
+    }
+
+    [Fact]
+    public void TheHairOpensAndCloses()
+    {
+        Play();
+        Animator hair = Find<OpenCloseHair>().hair;
+        var seen = Enumerable.Range(0, 100).Select(_ =>
+        {
+            Run("wait 0.2");
+            return hair.GetBool("Open");
+        }).ToList();
+        Assert.Contains(true, seen);
+        Assert.Contains(false, seen);
+    }
+
+    [Fact]
+    public void InArAPlayerInsideTheBoundaryIsWarnedAndCannotThrow()
+    {
+        Load(1);
+        Run("wait 0.1", "touch Began 540 1100", "press GameStateManager.PlayButton", "wait 4.5");
+        Vector3 inside = Find<CircleSpawner>().transform.position + new Vector3(0, 1.4f, 0);
+        Run($"move {inside.x} {inside.y} {inside.z}", "wait 0.1");
+        Assert.Contains("[Boundary Warning] Step out of the play area", Said());
+        Throw();
+        Assert.Equal(0, Count("sound: Throw"));
+        Run("move 0 1.4 0", "wait 0.1");
+        Assert.Contains("[Boundary Warning] (gone)", Said());
+        Throw();
+        Assert.Equal(1, Count("sound: Throw"));
+
+        Play();
+        Run("move 0 1.4 1.6", "wait 0.1");
+        Assert.DoesNotContain("Boundary Warning", Said());
+        Throw();
+        Assert.Equal(1, Count("sound: Throw"));
+    }
+
+    // A game without AR with one hit, played to its end.
+    void PlayToTheEndWithAHit()
+    {
+        Play();
+        PlayerPrefs.SetInt("Streak", 0);
+        Throw(1450);
+        Run("wait 60");
+    }
+
+    [Fact]
+    public void AtZeroTheGameStopsOntoTheScoreScreenAndSavesTheBests()
+    {
+        PlayToTheEndWithAHit();
+        Assert.Contains("[Timer] -0.", Said());
+        Assert.Contains("Timer has ended", Said());
+        Assert.Contains("sound stopped: Music", Said());
+        Assert.False(Find<MarbleLauncher>().enabled);
+        Assert.Contains("[Your Score] 1", Said());
+        Assert.Contains("[Best Score] 1", Said());
+        Assert.Equal(1, PlayerPrefs.GetInt("HighScore"));
+        Assert.Equal(1, PlayerPrefs.GetInt("Streak"));
+    }
+
+    [Fact]
+    public void BackInTheMenuTheNewBestsShow()
+    {
+        PlayToTheEndWithAHit();
+        Run("press ScoreScreen.ReturnToMenu", "wait 0.1");
+        Assert.Equal(0, Engine.scene);
+        Assert.Contains("[High Score] 1", Said());
+        Assert.Contains("[Best Streak] 1", Said());
+    }
+
+    [Fact]
+    public void WithoutArTheCameraFollowsTheGyroscopeIfThereIsOne()
+    {
+        var forward = new Vector3(0, 0, 1);
+        Load(2);
+        Run("gyro 90 0 0", "wait 0.1");
+        Assert.Equal(1, (Camera.main.transform.rotation * forward).z, 3);
+        Run("gyro 55 0 0", "wait 0.1");
+        Assert.Equal(-0.574f, (Camera.main.transform.rotation * forward).y, 3);
+        SystemInfo.supportsGyroscope = false;
+        try
+        {
+            Load(2);
+            Run("gyro 90 0 0", "wait 0.1");
+            Assert.Equal(-0.574f, (Camera.main.transform.rotation * forward).y, 3);
+        }
+        finally
+        {
+            SystemInfo.supportsGyroscope = true;
+            Run("gyro 55 0 0");
+        }
+    }
+
+    [Fact]
+    public void PlayOnceRemovesItsObjectAfterItsDelay()
+    {
+        Load(2);
+        Run("wait 9.9");
+        Assert.NotNull(Named("Start Sparkles"));
+        Run("wait 0.3");
+        Assert.Null(Named("Start Sparkles"));
+    }
+
+    [Fact]
+    public void AStreakGrowsOnlyWithIdsInOrderAndTheBestIsKept()
+    {
+        Play();
+        var score = Find<Score>();
+        score.AddToScore(1);
+        score.AddToScore(2);
+        score.AddToScore(3);
+        Run("wait 0.03");
+        Assert.Equal(6, score.GetScore());
+        Assert.Contains("[Streak] 2 Streak", Said());
+        Assert.DoesNotContain("3 Streak", Said());
+        score.AddToScore(5);
+        Assert.Equal(7, score.GetScore());
+        Assert.Equal(1, score.scoreStreak);
+        Assert.Equal(3, score.GetStreak());
+    }
+
+    [Theory]
+    [InlineData(5, 3, 5, 3)]
+    [InlineData(2, 1, 3, 2)]
+    [InlineData(2, null, 3, null)]
+    public void BestsAreSavedOnlyWhenBeatenAndTheStreakOnlyWhenItsKeyExists(int high, int? streak, int savedHigh, int? savedStreak)
+    {
+        Play();
+        PlayerPrefs.SetInt("HighScore", high);
+        if (streak.HasValue) PlayerPrefs.SetInt("Streak", streak.Value);
+        Find<Score>().AddToScore(1);
+        Find<Score>().AddToScore(2);
+        Find<GameStateManager>().EndGame();
+        Run("wait 0.03");
+        Assert.Equal(savedHigh, PlayerPrefs.GetInt("HighScore"));
+        Assert.Contains($"[Best Score] {savedHigh}", Said());
+        Assert.Equal(savedStreak.HasValue, PlayerPrefs.HasKey("Streak"));
+        Assert.Equal(savedStreak ?? 0, PlayerPrefs.GetInt("Streak"));
+    }
+
+    [Fact]
+    public void TouchesAreIgnoredWhileReloading()
+    {
+        Play();
+        Throw(1700);
+        Throw(1700);
+        Run("wait 0.5");
+        Throw(1700);
+        Assert.Equal(1, Count("sound: Throw"));
+        Run("wait 0.4");
+        Throw(1700);
+        Assert.Equal(2, Count("sound: Throw"));
+    }
+
+    [Fact]
+    public void TheRandomTimerPausesAndRestarts()
+    {
+        Load(2);
+        Run("wait 0.1");
+        var timer = Find<RandomRangeTimer>();
+        timer.TimeRemaining = 0.05f;
+        timer.PauseTimer();
+        Assert.False(timer.Loop());
+        Assert.Equal(0.05f, timer.TimeRemaining);
+        timer.StartTimer();
+        Assert.False(timer.Loop());
+        Assert.True(timer.Loop());
+        Assert.InRange(timer.TimeRemaining, timer.MinimumTime, timer.MaximumTime);
     }
 }
