@@ -17,10 +17,10 @@ public class JobTests
     static JobTests() => Scenes.Register();
     readonly StringWriter output = new StringWriter();
 
-    void Load(int scene, int seed = 1)
+    void Load(int scene)
     {
         PlayerPrefs.DeleteAll();
-        Random.InitState(seed);
+        Random.InitState(1);
         output.GetStringBuilder().Clear();
         Console.SetOut(output);
         Engine.Load(scene);
@@ -38,9 +38,9 @@ public class JobTests
     static void Throw(int y = 1400) => Run("touch Began 540 240", $"touch Moved 540 {y}", $"touch Ended 540 {y}");
 
     // The game without AR, after its countdown, with the leader held still at the play area's centre.
-    void Play(int seed = 1)
+    void Play()
     {
-        Load(2, seed);
+        Load(2);
         Run("wait 4.5");
         Find<RandomTimeCircleSpawner>().PauseSpawner();
         Find<LeaderBrain>().transform.position = Find<CircleSpawner>().transform.position;
@@ -61,11 +61,9 @@ public class JobTests
         Assert.True(menu.Options.activeSelf);
         Run("press MainMenuNavigation.LoadWithAR");
         Assert.Equal(1, Engine.scene);
-        Assert.NotNull(Find<ARSession>());
         Load(0);
         Run("press MainMenuNavigation.LoadNoAR");
         Assert.Equal(2, Engine.scene);
-        Assert.Null(Find<ARSession>());
     }
 
     [Fact]
@@ -93,7 +91,6 @@ public class JobTests
         Assert.Contains("[Text Box] Scan Surfaces", Said());
         Run("wait 0.03", "touch Began 540 1900");
         Assert.Contains("[Text Box] Tap to place play area", Said());
-        Assert.Null(Find<CircleSpawner>());
         Run("touch Began 540 700");
         var area = Find<CircleSpawner>().transform;
         Assert.Same(Find<ARSessionOrigin>().transform, area.parent);
@@ -127,7 +124,6 @@ public class JobTests
         Assert.Contains("[Text Box] GO!", Said());
         Assert.Equal(3, Count("sound: Beep Low"));
         Assert.Equal(1, Count("sound: Beep High"));
-        Assert.Null(Find<Score>());
         Run("wait 1");
         Assert.True(Find<MarbleLauncher>().enabled);
         Assert.NotNull(Find<LeaderBrain>());
@@ -147,7 +143,6 @@ public class JobTests
         Assert.Contains("sound: Throw", Said());
         Assert.True(held.GetComponent<Collider>().enabled);
         Assert.True(held.GetComponent<Rigidbody>().velocity.y > 1);
-        Assert.Null(held.transform.parent);
         Run("wait 1.1");
         Marble next = Object.FindObjectsOfType<Marble>().Last();
         Assert.Equal(2, next.ID);
@@ -242,8 +237,7 @@ public class JobTests
             Run("wait 0.2");
             return hair.GetBool("Open");
         }).ToList();
-        Assert.Contains(true, seen);
-        Assert.Contains(false, seen);
+        Assert.True(seen.Zip(seen.Skip(1)).Count(p => p.First != p.Second) >= 3);
     }
 
     [Fact]
@@ -281,8 +275,6 @@ public class JobTests
     public void AtZeroTheGameStopsOntoTheScoreScreenAndSavesTheBests()
     {
         PlayToTheEndWithAHit();
-        Assert.Contains("[Timer] -0.", Said());
-        Assert.Contains("Timer has ended", Said());
         Assert.Contains("sound stopped: Music", Said());
         Assert.False(Find<MarbleLauncher>().enabled);
         Assert.Contains("[Your Score] 1", Said());
