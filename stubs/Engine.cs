@@ -27,6 +27,8 @@ namespace UnityEngine
             components.Clear();
             invokes.Clear();
             contacts.Clear();
+            awoken.Clear();
+            started.Clear();
             scene = index;
             scenes[index]();
         }
