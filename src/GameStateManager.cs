@@ -135,7 +135,7 @@ public class GameStateManager : MonoBehaviour
     {
         Instantiate(floorPlane, playArea.transform);
         FindObjectOfType<ARPlaneManager>().enabled = false;
-        playButton.gameObject.SetActive(false);
+        playButton.SetActive(false);
         FindObjectsOfType<ARPlane>().ToList().ForEach(x =>
         {
             Destroy(x.gameObject);

@@ -101,7 +101,7 @@ public class MarbleLauncher : MonoBehaviour
     {
         // IDs count up from 1. Score treats consecutive IDs as a streak.
         marbleCounter += 1;
-        marble = Object.Instantiate(marblePrefab);
+        marble = Instantiate(marblePrefab);
         marble.transform.parent = this.gameObject.transform;
         startingPosition = this.transform.localPosition;
         rb = marble.GetComponent<Rigidbody>();

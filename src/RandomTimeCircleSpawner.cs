@@ -35,7 +35,7 @@ public class RandomTimeCircleSpawner : MonoBehaviour
                 journeyLength = Vector3.Distance(jar.transform.position, targetLocation);
                 startTime = Time.time;
                 // Picks -1 or 1, so each leg spins one way or the other.
-                rotationDirection = negPos[UnityEngine.Random.Range(0, negPos.Length)];
+                rotationDirection = negPos[Random.Range(0, negPos.Length)];
             }
         
             if (jar)
@@ -46,7 +46,7 @@ public class RandomTimeCircleSpawner : MonoBehaviour
                 jar.transform.Rotate(jar.transform.up, 60 * Time.deltaTime * rotationDirection);
                 // Lerps from the current position rather than the start, so the jar slows as it
                 // nears the target. Fractions above 1 clamp to the target.
-                jar.transform.position = UnityEngine.Vector3.Lerp(jar.transform.position, targetLocation, fractionOfJourney);
+                jar.transform.position = Vector3.Lerp(jar.transform.position, targetLocation, fractionOfJourney);
             }
         }
         
