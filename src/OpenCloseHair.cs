@@ -4,15 +4,15 @@ public class OpenCloseHair : MonoBehaviour
 {
     public Animator hair;
     public RandomRangeTimer spawnTimings;
-    private bool hairOpen;
+    private bool timerExpired;
     private bool flipper;
     
     void Update()
     {
         // Each timer expiry toggles the hair. The first expiry sets Open to false, because flipper
         // starts false.
-        hairOpen = spawnTimings.Loop();
-        if (hairOpen)
+        timerExpired = spawnTimings.Loop();
+        if (timerExpired)
         {
             if (flipper)
             {
